@@ -852,6 +852,7 @@ public class Game : MonoBehaviour
 				Saver.Set("ViewedMenuTutorial", true);
 				Saver.Save();
 				
+				ShowPlay();
 				Menu.Popup(Loc.L("T1_Welcome"), Loc.L("T1_Start") + " " + Loc.L("T1_50Gold") + "! " + Loc.L("T1_Claim"));
 				StartCoroutine("MenuTutorial");
 			}
