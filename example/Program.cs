@@ -72,6 +72,8 @@ public static class Program
 			if(Array.IndexOf(Menus.Screens, Object.name) >= 0) {Screens.Add(Object.name);}
 			if(Object.guiTexture != null && Object.guiTexture.pixelInset.y >= 0) {Buttons.Add(Object.name);}
 		}
+		Game Camera = Game.Menu.GetComponent<Game>();
+		if(Menus.GameMode != 0) {Console.WriteLine("Ball: " + Camera.Ball.transform.position + (Camera.YourFire.active ? ", you are on fire" : "") + (Camera.OppFire.active ? ", the opponent is on fire" : ""));}
 		Console.WriteLine("Screens: " + string.Join(" ", Screens));
 		Console.WriteLine("Buttons: " + string.Join(" ", Buttons));
 	}

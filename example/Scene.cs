@@ -22,7 +22,8 @@ public static class Scene
 	{
 		{"GameOverVideo", "GameOverVideoMenu"}, {"GameOverVideoValue", "GameOverVideoMenu"}, {"PlayoffsNames1", "PlayoffsNonChampionship"},
 		{"PlayoffsNames2", "PlayoffsNonChampionship"}, {"PlayoffsNames3", "PlayoffsNonChampionship"}, {"PlayoffsNamesChamp1", "PlayoffsChampionship"},
-		{"PlayoffsNamesChamp2", "PlayoffsChampionship"}, {"AchievmentsPayouts0", "Achievements"}, {"AchievmentsPayouts1", "Achievements"}, {"AchievmentsPayouts2", "Achievements"}
+		{"PlayoffsNamesChamp2", "PlayoffsChampionship"}, {"AchievmentsPayouts0", "Achievements"}, {"AchievmentsPayouts1", "Achievements"}, {"AchievmentsPayouts2", "Achievements"},
+		{"NameFontLeft", "Score"}, {"NameFontRight", "Score"}
 	};
 	
 	static Dictionary<string, GameObject> Items;
@@ -36,8 +37,7 @@ public static class Scene
 		Cells = 0;
 		
 		GameObject Root = new GameObject("GUI");
-		foreach(string Screen in Menus.Screens) {Items[Screen] = new GameObject(Screen);}
-		Items["Pause"].AddComponent(typeof(GUITexture));
+		foreach(string Screen in Menus.Screens) {Item(Screen, Screen == "Pause" ? typeof(GUITexture) : null);}
 		foreach(string Group in Groups.Split(' ')) {Item(Group, null);}
 		foreach(string Name in Texts.Split(' ')) {Item(Name, typeof(GUIText));}
 		foreach(string Name in Buttons.Split(' ')) {Item(Name, typeof(GUITexture));}
@@ -69,10 +69,9 @@ public static class Scene
 		Holders.UnionWith(Parents.Values);
 		foreach(GameObject Object in Items.Values)
 		{
-			string Parent;
-			if(!Parents.TryGetValue(Object.name, out Parent))
+			string Parent = null;
+			if(!Parents.TryGetValue(Object.name, out Parent) && Array.IndexOf(Menus.Screens, Object.name) < 0)
 			{
-				Parent = null;
 				foreach(string Name in Items.Keys)
 				{
 					if(Holders.Contains(Name) && Name != Object.name && Object.name.StartsWith(Name) && (Parent == null || Name.Length > Parent.Length)) {Parent = Name;}

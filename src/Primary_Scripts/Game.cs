@@ -1285,6 +1285,7 @@ public class Game : MonoBehaviour
 		
 		// Stop simulation.
 		StopCoroutine("SimMatch");
+		StopCoroutine("RunTimer");
 		
 		// Useful values.
 		Menus.Score("gamesPlayed");

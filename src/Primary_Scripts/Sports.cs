@@ -81,11 +81,11 @@ public class Sports : MonoBehaviour
 		List<string> Stock = new List<string>();
 		for(int i = 0; i < Names.Length; i++)
 		{
-			// Seed, then kicks of 0.8-2.0 s gaps and small sideways power.
+			// Seed, then kicks of 0.8-2.0 s gaps; the wider third of them miss.
 			string A = (i % 2 == 0 ? "-" : "") + (31337 + i * 7919);
 			for(int k = 0; k < 25 + i * 3; k++)
 			{
-				int G = 8 + (k * 7 + i * 5) % 13, X = (k * 11 + i * 7) % 61 - 30;
+				int G = 8 + (k * 7 + i * 5) % 13, X = (k * 11 + i * 7) % 121 - 60;
 				A += ",," + G / 10 + "." + G % 10 + "," + (X < 0 ? "-0." : "0.") + Math.Abs(X).ToString("00");
 			}
 			Stock.Add(Names[i] + ";" + Prefixes[i] + ";" + A);
