@@ -1,5 +1,5 @@
 // Stand-in for the app store's billing: prices, and purchases that always answer unpaid.
-// Only a test's own call to MarkPaid makes a product paid; nothing else does.
+// Only a test's own call that adds a product to Paid makes it paid; nothing else does.
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +9,7 @@ public static class Billing
 	{
 		{"coins1", "$0.99"}, {"coins2", "$2.99"}, {"coins3", "$9.99"}, {"coins4", "$19.99"}, {"doubler", "$2.99"}, {"propack", "$4.99"}
 	};
-	static HashSet<string> Paid = new HashSet<string>();
+	public static HashSet<string> Paid = new HashSet<string>();
 	
 	public static string Price(string Product) {return Prices[Product];}
 	
@@ -27,6 +27,4 @@ public static class Billing
 		Console.WriteLine("Billing: " + Restored.Count + " purchases restored");
 		return Restored.ToArray();
 	}
-	
-	public static void MarkPaid(string Product) {Paid.Add(Product);}
 }
