@@ -50,10 +50,13 @@ public class World
 		Assert.True(Condition());
 	}
 	
-	// Signs in and plays the one recording in the pool ("seed,,gap,powerX,,...").
+	// Leaves one recording in the pool ("seed,,gap,powerX,,...").
+	public void Pool(string Actions = "5") {Saver.Set("Rs", "Robo;0,,,1,,,0;" + Actions);}
+	
+	// Signs in and plays the recording.
 	public void StartMatch(string Actions = "5")
 	{
-		Saver.Set("Rs", "Robo;0,,,1,,,0;" + Actions);
+		Pool(Actions);
 		Tap("PlayExhibition");
 		Tap("PlayExhibition");
 		Tap("MatchQuick");
