@@ -45,7 +45,6 @@ namespace UnityEngine
 			transform = (Transform)AddComponent(typeof(Transform));
 			Host.Scene.Add(this);
 		}
-		public GameObject(string name, params Type[] components) : this(name) {foreach(Type t in components) {AddComponent(t);}}
 		
 		public Transform transform {get; private set;}
 		public bool active {get {return Active;} set {Active = value;}}
@@ -159,8 +158,6 @@ namespace UnityEngine
 	
 	public class Cloth : Component {}
 	
-	public class Camera : Behaviour {}
-	
 	public class AudioClip : Object {}
 	
 	public class AudioSource : Behaviour
@@ -202,17 +199,9 @@ namespace UnityEngine
 		public Texture mainTexture {get; set;}
 	}
 	
-	public class Texture : Object
-	{
-		public int width {get; set;}
-		public int height {get; set;}
-	}
+	public class Texture : Object {}
 	
-	public class Texture2D : Texture
-	{
-		public Texture2D() {}
-		public Texture2D(int width, int height) {this.width = width; this.height = height;}
-	}
+	public class Texture2D : Texture {}
 	
 	public static class Resources
 	{
@@ -361,10 +350,8 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static double Now;
-		static readonly System.Diagnostics.Stopwatch Watch = System.Diagnostics.Stopwatch.StartNew();
 		public static float time {get {return (float)Now;}}
 		public static float deltaTime {get {return 1 / 60f;}}
-		public static float realtimeSinceStartup {get {return (float)Watch.Elapsed.TotalSeconds;}}
 		public static int frameCount {get; internal set;}
 	}
 	
@@ -381,7 +368,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static int touchCount {get {return Host.Touches.Count;}}
-		public static Touch[] touches {get {return Host.Touches.ToArray();}}
 		public static Touch GetTouch(int index) {return Host.Touches[index];}
 		public static bool GetKeyDown(string name) {return false;}
 	}
@@ -398,7 +384,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static bool isDebugBuild {get {return false;}}
-		public static void Log(object message) {Console.WriteLine(message);}
 	}
 	
 	public static class Screen
@@ -445,7 +430,6 @@ namespace UnityEngine
 					if(f.Length != 3) {continue;}
 					string v = Unescape(f[2]);
 					if(f[0] == "i") {Store[Unescape(f[1])] = int.Parse(v, CultureInfo.InvariantCulture);}
-					else if(f[0] == "f") {Store[Unescape(f[1])] = float.Parse(v, CultureInfo.InvariantCulture);}
 					else {Store[Unescape(f[1])] = v;}
 				}
 				return Store;
@@ -453,13 +437,9 @@ namespace UnityEngine
 		}
 		
 		public static int GetInt(string key, int defaultValue = 0) {return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;}
-		public static float GetFloat(string key, float defaultValue = 0) {return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;}
 		public static string GetString(string key, string defaultValue = "") {return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;}
 		public static void SetInt(string key, int value) {Values[key] = value;}
-		public static void SetFloat(string key, float value) {Values[key] = value;}
 		public static void SetString(string key, string value) {Values[key] = value ?? "";}
-		public static bool HasKey(string key) {return Values.ContainsKey(key);}
-		public static void DeleteKey(string key) {Values.Remove(key);}
 		
 		public static void DeleteAll()
 		{
@@ -473,7 +453,7 @@ namespace UnityEngine
 			StringBuilder b = new StringBuilder();
 			foreach(KeyValuePair<string, object> e in Values)
 			{
-				string type = e.Value is int ? "i" : e.Value is float ? "f" : "s";
+				string type = e.Value is int ? "i" : "s";
 				b.Append(type + "\t" + Escape(e.Key) + "\t" + Escape(Convert.ToString(e.Value, CultureInfo.InvariantCulture)) + "\n");
 			}
 			File.WriteAllText(FilePath, b.ToString());

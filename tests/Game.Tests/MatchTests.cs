@@ -72,6 +72,8 @@ public class MatchTests
 			Assert.Equal(Spot + 1, W.Field<int>("YourScore"));
 		}
 		Assert.True(W.Shown("GameOver"));
+		W.Wait(50);
+		Assert.Equal(1, Saver.GetInt("gamesPlayed"));
 	}
 	
 	[Fact]
