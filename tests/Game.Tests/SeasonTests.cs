@@ -164,9 +164,7 @@ public class SeasonTests
 		W.Tap("PlayPlayoffs");
 		W.Pool();
 		W.Tap("PlayoffsPlay");
-		W.WaitFor(() => !W.Field<bool>("HoldAction"));
-		Program.Swipe(0, 200);
-		W.WaitFor(() => Menus.GameEnded);
+		W.Win();
 		W.Tap("GameOverContinue");
 		Assert.Equal("Round: 2/4", W.Text("PlayoffsRound"));
 		Assert.Equal(4, W.Text("PlayoffsNames2").Split('\n').Length);
@@ -181,9 +179,7 @@ public class SeasonTests
 		int Before = W.Coins;
 		W.Pool();
 		W.Tap("PlayoffsPlay");
-		W.WaitFor(() => !W.Field<bool>("HoldAction"));
-		Program.Swipe(0, 200);
-		W.WaitFor(() => Menus.GameEnded);
+		W.Win();
 		Assert.Equal("You are the champion!", W.Text("PopupBody"));
 		Assert.InRange(W.Coins - Before, 250 + 250, 250 + 250 + 15);
 		Assert.Equal(1, Game.Sport.Plf_GetRound());

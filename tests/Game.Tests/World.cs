@@ -63,11 +63,17 @@ public class World
 		WaitFor(() => !Field<bool>("HoldAction"));
 	}
 	
-	// One straight kick, then the clock runs out.
+	// One straight kick once the match is on, then the clock runs out.
+	public void Win()
+	{
+		WaitFor(() => !Field<bool>("HoldAction"));
+		Program.Swipe(0, 200);
+		WaitFor(() => Menus.GameEnded);
+	}
+	
 	public void WinMatch()
 	{
 		StartMatch();
-		Program.Swipe(0, 200);
-		WaitFor(() => Menus.GameEnded);
+		Win();
 	}
 }
