@@ -38,9 +38,9 @@ public static class Scene
 		
 		GameObject Root = new GameObject("GUI");
 		foreach(string Screen in Menus.Screens) {Item(Screen, Screen == "Pause" ? typeof(GUITexture) : null);}
-		foreach(string Group in Groups.Split(' ')) {Item(Group, null);}
 		foreach(string Name in Texts.Split(' ')) {Item(Name, typeof(GUIText));}
 		foreach(string Name in Buttons.Split(' ')) {Item(Name, typeof(GUITexture));}
+		foreach(string Group in Groups.Split(' ')) {if(!Items.ContainsKey(Group)) {Item(Group, null);}}
 		for(int i = 0; i < 16; i++)
 		{
 			Item("SeasonNTeamButton" + i, typeof(GUITexture));
