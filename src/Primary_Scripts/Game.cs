@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System;
 using Boo.Lang.Runtime;
 using UnityEngine;
@@ -567,15 +568,15 @@ public class Game : MonoBehaviour
 		Menus.AppendMatchAction(Menu.MultiplayerTrimValue(Time.time - LastFire, 2) + "," + Menu.MultiplayerTrimValue(Power.x, 2));
 		LastFire = Time.time;
 		
+		// Send power data to opponent.
+		Menus.GameCenterSend("Camera", "ReceiveKickOpp", Power.x.ToString(CultureInfo.InvariantCulture), true);
+		
 		// Increase vertical power based on distance.
 		Power = new Vector2(Power.x, Vector2.Distance(new Vector2(0, 25.6133f), new Vector2(Ball.transform.position.x, Ball.transform.position.z)) * 0.956f + Mathf.Abs(Power.x) / 2);
 		
 		// Convert power vector to be relative to rotation.
 		Power = new Vector2(Mathf.Sin(transform.eulerAngles.y * 0.0174532925f) * Power.y + Mathf.Cos(transform.eulerAngles.y * 0.0174532925f) * Power.x,
 							-Mathf.Sin(transform.eulerAngles.y * 0.0174532925f) * Power.x + Mathf.Cos(transform.eulerAngles.y * 0.0174532925f) * Power.y);
-		
-		// Send power data to opponent.
-		Menus.GameCenterSend("Camera", "ReceiveKickOpp", Power.x.ToString(), true);
 		
 		// Apply forces to ball.
 		Ball.rigidbody.velocity = new Vector3(Power.x, 13.9f, Power.y);
@@ -594,12 +595,12 @@ public class Game : MonoBehaviour
 		Vector2 Power;
 		float OppRot = Mathf.Atan2(-BallOpp.transform.position.x, -BallOpp.transform.position.z + 25.613f);
 		
-		Power.x = float.Parse(message);
+		Power.x = float.Parse(message, CultureInfo.InvariantCulture);
 		Power.y = Vector2.Distance(new Vector2(0, 25.6133f), new Vector2(BallOpp.transform.position.x, BallOpp.transform.position.z)) * 0.956f + Mathf.Abs(Power.x) / 2;
 		Power = new Vector2(Mathf.Sin(OppRot) * Power.y + Mathf.Cos(OppRot) * Power.x,
 							Mathf.Sin(OppRot) * Power.x + Mathf.Cos(OppRot) * Power.y);
 		
-		StartCoroutine("KickOpp", Power.x + "," + Power.y);
+		StartCoroutine("KickOpp", Power.x.ToString(CultureInfo.InvariantCulture) + "," + Power.y.ToString(CultureInfo.InvariantCulture));
 	}
 	
 	public virtual IEnumerator KickOpp(string message)
@@ -635,7 +636,7 @@ public class Game : MonoBehaviour
 		
 		// Detach swipe vector from message.
 		UnityScript.Lang.Array AllData = message.Split(","[0]);
-		Vector2 SwipeDirectionOpp = new Vector2(float.Parse((string)AllData[0]), float.Parse((string)AllData[1]));
+		Vector2 SwipeDirectionOpp = new Vector2(float.Parse((string)AllData[0], CultureInfo.InvariantCulture), float.Parse((string)AllData[1], CultureInfo.InvariantCulture));
 		
 		// Apply forces to ball.
 		BallOpp.rigidbody.velocity = new Vector3(SwipeDirectionOpp.x, 13.9f, SwipeDirectionOpp.y);
@@ -659,7 +660,7 @@ public class Game : MonoBehaviour
 		Power = new Vector2(Mathf.Sin(OppRot) * Power.y + Mathf.Cos(OppRot) * Power.x,
 							Mathf.Sin(OppRot) * Power.x + Mathf.Cos(OppRot) * Power.y);
 		
-		StartCoroutine(KickOpp(Power.x + "," + Power.y));
+		StartCoroutine(KickOpp(Power.x.ToString(CultureInfo.InvariantCulture) + "," + Power.y.ToString(CultureInfo.InvariantCulture)));
 	}
 	
 	// DETECT RESULT
@@ -1645,11 +1646,11 @@ public class Game : MonoBehaviour
 		// iOS: Report independent popularity.
 		if(!Settings.IsPro && Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			Menus.MatchPrefix = Cache[0] + ",,," + YourResistance + ",,," + PopularityiOS();
+			Menus.MatchPrefix = Cache[0] + ",,," + YourResistance.ToString(CultureInfo.InvariantCulture) + ",,," + PopularityiOS();
 		}
 		else
 		{
-			Menus.MatchPrefix = Cache[0] + ",,," + YourResistance + ",,," + Saver.GetInt("Popularity");
+			Menus.MatchPrefix = Cache[0] + ",,," + YourResistance.ToString(CultureInfo.InvariantCulture) + ",,," + Saver.GetInt("Popularity");
 		}
 	}
 	
@@ -1659,7 +1660,7 @@ public class Game : MonoBehaviour
 		if(Menus.GameMode == 0)
 		{
 			ChooseBall(false, int.Parse((string)OpponentPrefix[0]));
-			OppResistance = float.Parse((string)OpponentPrefix[1]);
+			OppResistance = float.Parse((string)OpponentPrefix[1], CultureInfo.InvariantCulture);
 			OpponentPopularity = int.Parse((string)OpponentPrefix[2]);
 			SetNames(Menus.PlayerName + "," + Menus.OpponentName);
 		}
@@ -1682,7 +1683,7 @@ public class Game : MonoBehaviour
 				if(UnityEngine.Random.Range(0f, 1f) > 0.85f)	{yield return new WaitForSeconds(UnityEngine.Random.Range(0, 3f));}
 				else											{yield return new WaitForSeconds(UnityEngine.Random.Range(0, 0.3f));}
 			}
-			else	{yield return new WaitForSeconds(float.Parse((string)Action[0]));}
+			else	{yield return new WaitForSeconds(float.Parse((string)Action[0], CultureInfo.InvariantCulture));}
 			
 			// Make sure the ball is ready to be kicked.
 			while(!AcceptOppKick)
@@ -1703,7 +1704,7 @@ public class Game : MonoBehaviour
 				Action = ((string)AllActions[i]).Split(","[0]);
 			
 				// Wait the recorded time.
-				yield return new WaitForSeconds(float.Parse((string)Action[0]));
+				yield return new WaitForSeconds(float.Parse((string)Action[0], CultureInfo.InvariantCulture));
 				
 				// Make sure the ball is ready to be kicked.
 				while(!AcceptOppKick)

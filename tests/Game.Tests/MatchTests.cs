@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -118,6 +119,16 @@ public class MatchTests
 		W.StartMatch("5,,1.0,5.00,,1.0,5.00,,1.0,5.00");
 		W.Wait(8);
 		Assert.Equal(0, W.Field<int>("OppScore"));
+		
+		// A device that writes decimals with a comma plays and uploads recordings in the same form.
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		W = new World();
+		W.StartMatch("5,,1.0,0.00,,1.0,0.00,,1.0,0.00,,1.0,0.00,,1.0,0.00");
+		W.Wait(8);
+		Assert.InRange(W.Field<int>("OppScore"), 3, 5);
+		W.Win();
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		Assert.Matches("^0,,,[0-9.]+,,,0$", GameServer.Download(1)[0].Split(';')[1]);
 	}
 	
 	[Fact]
