@@ -23,7 +23,7 @@ public static class App
 	}
 	
 	public static string Name = "Kick Hoops";
-	public static string EvbebexURL = "kickhoops";
+	public static string SitePath = "kickhoops";
 	
 	public static Achievement[] Achievements =
 	{

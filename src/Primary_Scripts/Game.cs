@@ -1491,11 +1491,11 @@ public class Game : MonoBehaviour
 				// Share SNS.
 				if(Menus.SelectedButton == "GameOverShareFacebook")
 				{
-					Menu.ShareFacebook("http://studio.example/" + App.EvbebexURL + "/");
+					Menu.ShareFacebook("http://studio.example/" + App.SitePath + "/");
 				}
 				else if(Menus.SelectedButton == "GameOverShareTwitter")
 				{
-					Menu.ShareTwitter("I beat " + WWW.EscapeURL(OppName) + " in " + App.Name + " for iOS and Android! " + Loc.L("FriendLast") + " http://studio.example/" + App.EvbebexURL + "/");
+					Menu.ShareTwitter("I beat " + WWW.EscapeURL(OppName) + " in " + App.Name + " for iOS and Android! " + Loc.L("FriendLast") + " http://studio.example/" + App.SitePath + "/");
 				}
 				
 				// Reward.
@@ -2048,7 +2048,7 @@ public class Game : MonoBehaviour
 							AllRecords += wins + "-" + (Sport.Ssn_CurWeek() - wins - 1);
 						}
 						
-						SeasonRStandingsDivisions[i].text = Sport.kSssnDivisions[i + SeasonStandingsPage];
+						SeasonRStandingsDivisions[i].text = Sport.kSsnDivisions[i + SeasonStandingsPage];
 						SeasonRStandingsTeams[i].text = AllTeams;
 						SeasonRStandingsRecords[i].text = AllRecords;
 					}
@@ -2515,7 +2515,7 @@ public class Game : MonoBehaviour
 			else if(Name == "SeasonRArrow")
 			{
 				SeasonStandingsPage += SeasonVisibleDivisions;
-				if(SeasonStandingsPage >= Sport.kSssnDivisions.Length) {SeasonStandingsPage = 0;}
+				if(SeasonStandingsPage >= Sport.kSsnDivisions.Length) {SeasonStandingsPage = 0;}
 				ShowSeason();
 			}
 			else if(Name == "SeasonRNew")		{Menu.Popup2(Loc.L("S_NewSeason"), Loc.L("S_NewSeasonEx"), "NewSeason");}

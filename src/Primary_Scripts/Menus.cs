@@ -389,7 +389,7 @@ public class Menus : MonoBehaviour
 	public virtual void RateApp()
 	{
 		Popup(Loc.L("RateTitle"), Loc.L("RateBody"));
-		Application.OpenURL("http://studio.example/" + App.EvbebexURL + "/rate/");
+		Application.OpenURL("http://studio.example/" + App.SitePath + "/rate/");
 	}
 	
 	// EQUIPMENT UNLOCKS ("EquipmentK_I").

@@ -33,7 +33,7 @@ public class Sports : MonoBehaviour
 	
 	// Season.
 	public string[] teamNames = {"Comets", "Rockets", "Titans", "Vipers", "Falcons", "Hornets", "Lions", "Pirates", "Knights", "Storm", "Wolves", "Bears", "Dragons", "Flames", "Rangers", "Sharks"};
-	public string[] kSssnDivisions = {"North", "South", "East", "West"};
+	public string[] kSsnDivisions = {"North", "South", "East", "West"};
 	public int kSsnTeamsPerDiv = 4;
 	public int kSsnWeeksReg = 16;
 	public int kSsnPlfRounds = 2;
@@ -184,7 +184,7 @@ public class Sports : MonoBehaviour
 		int Rounds = teamNames.Length - 1, Round = (Week + Rounds - 1) % Rounds;
 		if(Week == kSsnWeeksReg + 1)
 		{
-			int[] Seeds = Enumerable.Range(0, kSssnDivisions.Length).Select(Division => Ssn_OrderedDivision(Division)[0]).OrderByDescending(Ssn_WinsForTeam).ToArray();
+			int[] Seeds = Enumerable.Range(0, kSsnDivisions.Length).Select(Division => Ssn_OrderedDivision(Division)[0]).OrderByDescending(Ssn_WinsForTeam).ToArray();
 			return new int[] {Seeds[0], Seeds[3], Seeds[1], Seeds[2]};
 		}
 		if(Week > kSsnWeeksReg) {return new int[] {Saver.GetInt("SsnFinal0"), Saver.GetInt("SsnFinal1")};}
