@@ -451,7 +451,7 @@ public class Game : MonoBehaviour
 	public virtual void ResetCamera()
 	{
 		StopCoroutine("CameraTrack");
-		transform.rotation = Quaternion.Euler(359, Mathf.Atan2(-transform.position.x, -transform.position.z + 25.613f) * 57.2957795f, 0);
+		transform.rotation = Quaternion.Euler(359, Mathf.Atan2(-transform.position.x, -transform.position.z + 25.613f) * Mathf.Rad2Deg, 0);
 	}
 	
 	// CAMERA TRACK BALL
@@ -492,8 +492,8 @@ public class Game : MonoBehaviour
 		if(Menus.RandomSeed < 0) {transform.position = new Vector3(-transform.position.x, transform.position.y, transform.position.z);}
 		
 		// Spawn at the player and within camera view.
-		float Rot = Mathf.Atan2(-transform.position.x, -transform.position.z + 25.613f) * 57.2957795f;
-		Vector3 BallSpawnLocation = new Vector3(transform.position.x + 1.7f * Mathf.Sin(Rot / 57.2957795f), 2.6f, transform.position.z + 1.7f * Mathf.Cos(Rot / 57.2957795f));
+		float Rot = Mathf.Atan2(-transform.position.x, -transform.position.z + 25.613f) * Mathf.Rad2Deg;
+		Vector3 BallSpawnLocation = new Vector3(transform.position.x + 1.7f * Mathf.Sin(Rot / Mathf.Rad2Deg), 2.6f, transform.position.z + 1.7f * Mathf.Cos(Rot / Mathf.Rad2Deg));
 		
 		// Reset variables.
 		Kicked = false;
@@ -515,14 +515,14 @@ public class Game : MonoBehaviour
 		OppTrail.time = 0;
 		
 		// Key position.
-		float Rot = Mathf.Atan2(-transform.position.x, -transform.position.z + 25.613f) * 57.2957795f;
-		Vector3 BallSpawnLocation = new Vector3(transform.position.x + 1.7f * Mathf.Sin(Rot / 57.2957795f), 2.6f, transform.position.z + 1.7f * Mathf.Cos(Rot / 57.2957795f));
+		float Rot = Mathf.Atan2(-transform.position.x, -transform.position.z + 25.613f) * Mathf.Rad2Deg;
+		Vector3 BallSpawnLocation = new Vector3(transform.position.x + 1.7f * Mathf.Sin(Rot / Mathf.Rad2Deg), 2.6f, transform.position.z + 1.7f * Mathf.Cos(Rot / Mathf.Rad2Deg));
 		
 		if(OppScore < WorldPositions.Length)
 		{
 			// Spawn outside of BG net.
-			Rot = Mathf.Atan2(-WorldPositions[OppScore].x, -WorldPositions[OppScore].y + 25.613f) * 57.2957795f;
-			BallSpawnLocation = new Vector3(WorldPositions[OppScore].x + 1.7f * Mathf.Sin(Rot / 57.2957795f), 2.6f, WorldPositions[OppScore].y + 1.7f * Mathf.Cos(Rot / 57.2957795f));
+			Rot = Mathf.Atan2(-WorldPositions[OppScore].x, -WorldPositions[OppScore].y + 25.613f) * Mathf.Rad2Deg;
+			BallSpawnLocation = new Vector3(WorldPositions[OppScore].x + 1.7f * Mathf.Sin(Rot / Mathf.Rad2Deg), 2.6f, WorldPositions[OppScore].y + 1.7f * Mathf.Cos(Rot / Mathf.Rad2Deg));
 		}
 		if(Menus.RandomSeed > 0) {BallSpawnLocation.x = -BallSpawnLocation.x;}
 		
@@ -575,8 +575,8 @@ public class Game : MonoBehaviour
 		Power = new Vector2(Power.x, Vector2.Distance(new Vector2(0, 25.6133f), new Vector2(Ball.transform.position.x, Ball.transform.position.z)) * 0.956f + Mathf.Abs(Power.x) / 2);
 		
 		// Convert power vector to be relative to rotation.
-		Power = new Vector2(Mathf.Sin(transform.eulerAngles.y * 0.0174532925f) * Power.y + Mathf.Cos(transform.eulerAngles.y * 0.0174532925f) * Power.x,
-							-Mathf.Sin(transform.eulerAngles.y * 0.0174532925f) * Power.x + Mathf.Cos(transform.eulerAngles.y * 0.0174532925f) * Power.y);
+		Power = new Vector2(Mathf.Sin(transform.eulerAngles.y * Mathf.Deg2Rad) * Power.y + Mathf.Cos(transform.eulerAngles.y * Mathf.Deg2Rad) * Power.x,
+							-Mathf.Sin(transform.eulerAngles.y * Mathf.Deg2Rad) * Power.x + Mathf.Cos(transform.eulerAngles.y * Mathf.Deg2Rad) * Power.y);
 		
 		// Apply forces to ball.
 		Ball.rigidbody.velocity = new Vector3(Power.x, 13.9f, Power.y);
