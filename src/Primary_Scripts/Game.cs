@@ -461,7 +461,7 @@ public class Game : MonoBehaviour
 		for(;;)
 		{
 			// Point camera at ball.
-			TargetRotation = Quaternion.LookRotation(new Vector3(Mathf.Clamp(Target.transform.position.x, -35, 35) / 1,
+			TargetRotation = Quaternion.LookRotation(new Vector3(Mathf.Clamp(Target.transform.position.x, -35, 35),
 																Mathf.Clamp(Target.transform.position.y, 0, 100),
 																Target.transform.position.z) - transform.position);
 			transform.rotation = Quaternion.Slerp(transform.rotation, TargetRotation, 1.5f * Time.deltaTime);
@@ -485,7 +485,7 @@ public class Game : MonoBehaviour
 		YourTrail.time = 0;
 		
 		// Clamp world positions in case of emergency.
-		int ClampedScore = (int)Mathf.Clamp(YourScore, 0, WorldPositions.Length - 1);
+		int ClampedScore = Mathf.Clamp(YourScore, 0, WorldPositions.Length - 1);
 		
 		// Move to right spot.
 		transform.position = new Vector3(WorldPositions[ClampedScore].x, transform.position.y, WorldPositions[ClampedScore].y);
@@ -833,7 +833,7 @@ public class Game : MonoBehaviour
 		// Examine mode.
 		if(Mode < 0) {IsSingle = true;}
 		else {IsSingle = false;}
-		Mode = (int)Mathf.Abs(Mode);
+		Mode = Mathf.Abs(Mode);
 		
 		// Load custom equipment.
 		ChooseBall(true, Saver.GetInt("CurrentEquipment0"));
@@ -989,7 +989,7 @@ public class Game : MonoBehaviour
 		float Counter = 0;
 		bool FlashOn = false;
 		
-		while(1 == 1)
+		for(;;)
 		{
 			Counter += Time.deltaTime;
 			if(Counter > 0.25f)
@@ -1047,7 +1047,6 @@ public class Game : MonoBehaviour
 		{
 			TimeRemaining = Duration + StartTime - Time.time;
 			int seconds = ((int)TimeRemaining % 60);
-			int fraction = ((int)(TimeRemaining * 100) % 100);
 			
 			if(TimeRemaining < 20 && !IsHalfWay)
 			{
@@ -1588,8 +1587,7 @@ public class Game : MonoBehaviour
 	// APPLY FLAIR.
 	public virtual void ApplyParticles(GameObject YourOrOpp, int FlairType)
 	{
-		Color[] CustomFlair = null;
-		CustomFlair = new Color[5];
+		Color[] CustomFlair = new Color[5];
 		CustomFlair[0] = FlairColors[FlairType - 1];
 		CustomFlair[1] = CustomFlair[0];
 		CustomFlair[2] = CustomFlair[0];
@@ -1724,9 +1722,6 @@ public class Game : MonoBehaviour
 	{
 		float Counter = 0;
 		float Wait = UnityEngine.Random.Range(4f, 10f);
-		bool Bailed = false;
-		float WaitTime = 0;
-		float PauseTime = 0;
 		float IncreaseSpeed = UnityEngine.Random.Range(0, 100f);
 		float GamesFound = 0;
 		int MatchesFound = 0;
@@ -1738,10 +1733,9 @@ public class Game : MonoBehaviour
 		float MatchDelay = UnityEngine.Random.Range(InitialPause, 1.5f);
 		float ChangeSpeedDelay = UnityEngine.Random.Range(InitialPause, 1f);
 		
-		while(1 == 1)
+		for(;;)
 		{
 			Counter += Time.deltaTime;
-			PauseTime += Time.deltaTime;
 			
 			if(Counter > InitialPause)
 			{
@@ -1994,8 +1988,8 @@ public class Game : MonoBehaviour
 			Menu.Sho("PlayoffsChampionship");
 			
 			UnityScript.Lang.Array ChampPlayers = Sport.Plf_NamesByRound(4).Split(","[0]);
-			Menu.Get("PlayoffsNamesChamp1").guiText.text = ((string)ChampPlayers[0]).ToString();
-			Menu.Get("PlayoffsNamesChamp2").guiText.text = ((string)ChampPlayers[1]).ToString();
+			Menu.Get("PlayoffsNamesChamp1").guiText.text = (string)ChampPlayers[0];
+			Menu.Get("PlayoffsNamesChamp2").guiText.text = (string)ChampPlayers[1];
 		}
 	}
 	
@@ -2081,7 +2075,7 @@ public class Game : MonoBehaviour
 	public virtual void SeasonShowYourDivision()
 	{
 		// Render page around their division.
-		SeasonStandingsPage = (int)(Mathf.Floor(Sport.Ssn_DivisionForTeam(Sport.Ssn_YourTeam()) / SeasonVisibleDivisions) * SeasonVisibleDivisions);
+		SeasonStandingsPage = Sport.Ssn_DivisionForTeam(Sport.Ssn_YourTeam()) / SeasonVisibleDivisions * SeasonVisibleDivisions;
 	}
 	
 	// ACHIEVEMENTS MENU.
@@ -2176,7 +2170,7 @@ public class Game : MonoBehaviour
 		{
 			AchievementsArrowLeft.color = new Color(AchievementsArrowLeft.color.r, AchievementsArrowLeft.color.g, AchievementsArrowLeft.color.b, 0.2f);
 		}
-		if(AchievementsPage == Mathf.FloorToInt((App.Achievements.Length - 1) / 3))
+		if(AchievementsPage == (App.Achievements.Length - 1) / 3)
 		{
 			AchievementsArrowRight.color = new Color(AchievementsArrowRight.color.r, AchievementsArrowRight.color.g, AchievementsArrowRight.color.b, 0.2f);
 		}
@@ -2359,7 +2353,7 @@ public class Game : MonoBehaviour
 	// FLASH UPGRADE LETTER.
 	public virtual IEnumerator FlashEquipmentUpgrade(int UpgradeType)
 	{
-		while(1 == 1)
+		for(;;)
 		{
 			yield return new WaitForSeconds(0.3f);
 			EquipmentUpgradeOverlays[UpgradeType].gameObject.SetActive(false);
@@ -2632,8 +2626,8 @@ public class Game : MonoBehaviour
 		// Achievements.
 		if(Menu.Begins("Achievements"))
 		{
-			if(Name == "AchievementsArrowLeft")	{AchievementsPage = (int)Mathf.Clamp(AchievementsPage - 1, 0, Mathf.FloorToInt((App.Achievements.Length - 1) / 3));}
-			else if(Name == "AchievementsArrowRight")	{AchievementsPage = (int)Mathf.Clamp(AchievementsPage + 1, 0, Mathf.FloorToInt((App.Achievements.Length - 1) / 3));}
+			if(Name == "AchievementsArrowLeft")	{AchievementsPage = Mathf.Clamp(AchievementsPage - 1, 0, (App.Achievements.Length - 1) / 3);}
+			else if(Name == "AchievementsArrowRight")	{AchievementsPage = Mathf.Clamp(AchievementsPage + 1, 0, (App.Achievements.Length - 1) / 3);}
 			StartCoroutine(ShowAchievements());
 		}
 		
