@@ -650,8 +650,8 @@ public class Game : MonoBehaviour
 	public virtual void SimKickOpp()
 	{
 		// Generate direction.
-		float XV = 1f - OppDifficulty;
-		float Direction = UnityEngine.Random.Range(-0.36f - XV, 0.36f + XV);
+		float Inaccuracy = 1f - OppDifficulty;
+		float Direction = UnityEngine.Random.Range(-0.36f - Inaccuracy, 0.36f + Inaccuracy);
 		
 		// Calculate trim.
 		float Distance = Vector2.Distance(new Vector2(BallOpp.transform.position.x, BallOpp.transform.position.z), new Vector2(0, 25.6133f));
@@ -1630,25 +1630,25 @@ public class Game : MonoBehaviour
 	// GENERATE PREFIX MESSAGE FOR MATCH.
 	public virtual void MatchPrefixGenerate()
 	{
-		int[] Cache = new int[Sport.Equipment.Length];
+		int[] CurrentEquipment = new int[Sport.Equipment.Length];
 		for(int i = 0; i < Sport.Equipment.Length; i++)
 		{
-			Cache[i] = Saver.GetInt("CurrentEquipment" + i);
+			CurrentEquipment[i] = Saver.GetInt("CurrentEquipment" + i);
 			
-			if(Cache[i] == Sport.Equipment[i].Items.Length - 1 && Saver.GetBoolean("ProPack"))
+			if(CurrentEquipment[i] == Sport.Equipment[i].Items.Length - 1 && Saver.GetBoolean("ProPack"))
 			{
-				Cache[i]++;
+				CurrentEquipment[i]++;
 			}
 		}
 		
 		// iOS: Report independent popularity.
 		if(!Settings.IsPro && Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			Menus.MatchPrefix = Cache[0] + ",,," + YourResistance.ToString(CultureInfo.InvariantCulture) + ",,," + PopularityiOS();
+			Menus.MatchPrefix = CurrentEquipment[0] + ",,," + YourResistance.ToString(CultureInfo.InvariantCulture) + ",,," + PopularityiOS();
 		}
 		else
 		{
-			Menus.MatchPrefix = Cache[0] + ",,," + YourResistance.ToString(CultureInfo.InvariantCulture) + ",,," + Saver.GetInt("Popularity");
+			Menus.MatchPrefix = CurrentEquipment[0] + ",,," + YourResistance.ToString(CultureInfo.InvariantCulture) + ",,," + Saver.GetInt("Popularity");
 		}
 	}
 	
@@ -2309,13 +2309,13 @@ public class Game : MonoBehaviour
 	
 	public virtual float EquipmentStatsCalculate(int Kind, int Item, int Stat)
 	{
-		float S = Sport.Equipment[Kind].Items[Item].BaseStats[Stat];
+		float Value = Sport.Equipment[Kind].Items[Item].BaseStats[Stat];
 		for(int i = 0; i < Sport.Equipment[Kind].UpgradeCategories.Length; i++)
 		{
-			for(int j = 0; j < GetEquipmentUpgradeLevel(Kind, Item, i); j++) {S += Sport.Equipment[Kind].UpgradeCategories[i].UpgradeAmount[Stat];}
+			for(int j = 0; j < GetEquipmentUpgradeLevel(Kind, Item, i); j++) {Value += Sport.Equipment[Kind].UpgradeCategories[i].UpgradeAmount[Stat];}
 		}
 		
-		if(Settings.IsPro || Application.platform != RuntimePlatform.IPhonePlayer || Item != 5) {return S;}
+		if(Settings.IsPro || Application.platform != RuntimePlatform.IPhonePlayer || Item != 5) {return Value;}
 		else {return 1;}
 	}
 	
@@ -2339,14 +2339,14 @@ public class Game : MonoBehaviour
 	// SET THE UPGRADE BAR.
 	public virtual void SetEquipmentUpgradeLevel(int UpgradeType, int Level)
 	{
-		string Cache = null;
+		string Letter = null;
 		Color LetterColor = new Color();
-		if(Level == 0)			{Cache = "D"; LetterColor = new Color(1, 0, 0, 1);}
-		else if(Level == 1)		{Cache = "C"; LetterColor = new Color(1, 0.5f, 0, 1);}
-		else if(Level == 2)		{Cache = "B"; LetterColor = new Color(0.5f, 1, 0, 1);}
-		else if(Level == 3)		{Cache = "A"; LetterColor = new Color(0, 1, 0, 1);}
+		if(Level == 0)			{Letter = "D"; LetterColor = new Color(1, 0, 0, 1);}
+		else if(Level == 1)		{Letter = "C"; LetterColor = new Color(1, 0.5f, 0, 1);}
+		else if(Level == 2)		{Letter = "B"; LetterColor = new Color(0.5f, 1, 0, 1);}
+		else if(Level == 3)		{Letter = "A"; LetterColor = new Color(0, 1, 0, 1);}
 		
-		EquipmentUpgradeValues[UpgradeType].text = Cache;
+		EquipmentUpgradeValues[UpgradeType].text = Letter;
 		EquipmentUpgradeValues[UpgradeType].material.color = LetterColor;
 	}
 	
@@ -2578,16 +2578,16 @@ public class Game : MonoBehaviour
 					// Levels.
 					for (int i = 0; i < Sport.Equipment[EquipmentKind].StatNames.Length; i++)
 					{
-						float Temp = Sport.Equipment[EquipmentKind].UpgradeCategories[Which].UpgradeAmount[i];
-						if (Temp != 0)
+						float UpgradeAmount = Sport.Equipment[EquipmentKind].UpgradeCategories[Which].UpgradeAmount[i];
+						if (UpgradeAmount != 0)
 						{
 							EquipmentUpgradeArrows[i].gameObject.SetActive(true);
 							EquipmentStatUpgradeValues[i].gameObject.SetActive(true);
-							EquipmentStatUpgradeValues[i].text = (Temp * 1000).ToString();
+							EquipmentStatUpgradeValues[i].text = (UpgradeAmount * 1000).ToString();
 							EquipmentUpgradeFills[i].gameObject.SetActive(true);
-							float TempPosition = EquipmentFills[i].pixelInset.width + Temp * 158.5f * Settings.Scale;
+							float UpgradeWidth = EquipmentFills[i].pixelInset.width + UpgradeAmount * 158.5f * Settings.Scale;
 							Rect UpgradeInset = EquipmentUpgradeFills[i].pixelInset;
-							UpgradeInset.width = TempPosition;
+							UpgradeInset.width = UpgradeWidth;
 							EquipmentUpgradeFills[i].pixelInset = UpgradeInset;
 						}
 					}
