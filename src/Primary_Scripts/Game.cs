@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Globalization;
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [System.Serializable]
