@@ -634,7 +634,7 @@ public class Game : MonoBehaviour
 		OpponentBallKicked = true;
 		
 		// Detach swipe vector from message.
-		UnityScript.Lang.Array AllData = message.Split(","[0]);
+		UnityScript.Lang.Array AllData = message.Split(',');
 		Vector2 SwipeDirectionOpp = new Vector2(float.Parse((string)AllData[0], CultureInfo.InvariantCulture), float.Parse((string)AllData[1], CultureInfo.InvariantCulture));
 		
 		// Apply forces to ball.
@@ -1555,7 +1555,7 @@ public class Game : MonoBehaviour
 	// SET NAMES FOR THE MATCH.
 	public virtual void SetNames(string message)
 	{
-		UnityScript.Lang.Array AllData = message.Split(","[0]);
+		UnityScript.Lang.Array AllData = message.Split(',');
 		YourName = (string)AllData[0];
 		OppName = (string)AllData[1];
 	}
@@ -1672,7 +1672,7 @@ public class Game : MonoBehaviour
 		// Loop through all available bits.
 		for(i = 1; i < AllActions.length - 1; i++)
 		{
-			Action = ((string)AllActions[i]).Split(","[0]);
+			Action = ((string)AllActions[i]).Split(',');
 			
 			// First kick gets a random delay.
 			if(i == 1)
@@ -1698,7 +1698,7 @@ public class Game : MonoBehaviour
 			i = 1;
 			while(i < AllActions.length)
 			{
-				Action = ((string)AllActions[i]).Split(","[0]);
+				Action = ((string)AllActions[i]).Split(',');
 			
 				// Wait the recorded time.
 				yield return new WaitForSeconds(float.Parse((string)Action[0], CultureInfo.InvariantCulture));
@@ -1986,7 +1986,7 @@ public class Game : MonoBehaviour
 			Menu.Hid("PlayoffsNonChampionship");
 			Menu.Sho("PlayoffsChampionship");
 			
-			UnityScript.Lang.Array ChampPlayers = Sport.Plf_NamesByRound(4).Split(","[0]);
+			UnityScript.Lang.Array ChampPlayers = Sport.Plf_NamesByRound(4).Split(',');
 			Menu.Get("PlayoffsNamesChamp1").guiText.text = (string)ChampPlayers[0];
 			Menu.Get("PlayoffsNamesChamp2").guiText.text = (string)ChampPlayers[1];
 		}
