@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// #3: signing in, finding an opponent, kicking, game over.
+// Signing in, finding an opponent, kicking, game over.
 public class MatchTests
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// #2: the start, the tutorial and the menu screens.
+// The start, the tutorial and the menu screens.
 public class MenuTests
 {
 	[Fact]

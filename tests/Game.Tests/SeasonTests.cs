@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// #4: the season and the playoffs.
+// The season and the playoffs.
 public class SeasonTests
 {
 	static World NewSeason(int Team)

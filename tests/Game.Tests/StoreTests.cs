@@ -1,6 +1,6 @@
 using Xunit;
 
-// #5: equipment upgrades and unlocks, store purchases, rating.
+// Equipment upgrades and unlocks, store purchases, rating.
 public class StoreTests
 {
 	static World WithCoins(int Coins)
