@@ -1474,7 +1474,7 @@ public class Game : MonoBehaviour
 		Menu.Get("GameOverCoinValues").guiText.text = CoinsVictory + "\n" + CoinsWinStreak + "\n" + BonusCoins + "\n";
 		
 		// Play counting noises and add rewards.
-		StartCoroutine(GameOverCoinCount(CoinsVictory + CoinsWinStreak + BonusCoins));
+		StartCoroutine("GameOverCoinCount", CoinsVictory + CoinsWinStreak + BonusCoins);
 		
 		// Just wait to wrap-up.
 		bool HasShared = false;

@@ -157,6 +157,14 @@ public class MatchTests
 		W.Wait(2);
 		W.Tap("GameOverVideo");
 		Assert.Equal(50 + 10 + 7 + 7, W.Coins);
+		
+		// A video finished while the coins still count up leaves the new total standing.
+		W = new World();
+		UnityEngine.Random.Seed(1);
+		W.WinMatch();
+		W.Tap("GameOverVideo");
+		W.Wait(2);
+		Assert.Equal("74", W.Text("GameOverCoinFinal"));
 	}
 	
 	[Fact]
