@@ -597,7 +597,7 @@ public class Game : MonoBehaviour
 		Power.x = float.Parse(message, CultureInfo.InvariantCulture);
 		Power.y = Vector2.Distance(new Vector2(0, 25.6133f), new Vector2(BallOpp.transform.position.x, BallOpp.transform.position.z)) * 0.956f + Mathf.Abs(Power.x) / 2;
 		Power = new Vector2(Mathf.Sin(OppRot) * Power.y + Mathf.Cos(OppRot) * Power.x,
-							Mathf.Sin(OppRot) * Power.x + Mathf.Cos(OppRot) * Power.y);
+							-Mathf.Sin(OppRot) * Power.x + Mathf.Cos(OppRot) * Power.y);
 		
 		StartCoroutine("KickOpp", Power.x.ToString(CultureInfo.InvariantCulture) + "," + Power.y.ToString(CultureInfo.InvariantCulture));
 	}
@@ -657,7 +657,7 @@ public class Game : MonoBehaviour
 		Vector2 Power = new Vector2(Direction * Distance / 10, Vector2.Distance(new Vector2(0, 25.6133f), new Vector2(BallOpp.transform.position.x, BallOpp.transform.position.z)) * 0.956f + Mathf.Abs(Direction) / 2);
 		float OppRot = Mathf.Atan2(-BallOpp.transform.position.x, -BallOpp.transform.position.z + 25.613f);
 		Power = new Vector2(Mathf.Sin(OppRot) * Power.y + Mathf.Cos(OppRot) * Power.x,
-							Mathf.Sin(OppRot) * Power.x + Mathf.Cos(OppRot) * Power.y);
+							-Mathf.Sin(OppRot) * Power.x + Mathf.Cos(OppRot) * Power.y);
 		
 		StartCoroutine(KickOpp(Power.x.ToString(CultureInfo.InvariantCulture) + "," + Power.y.ToString(CultureInfo.InvariantCulture)));
 	}

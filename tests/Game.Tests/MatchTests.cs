@@ -120,6 +120,15 @@ public class MatchTests
 		W.Wait(8);
 		Assert.Equal(0, W.Field<int>("OppScore"));
 		
+		// A kick from an angled spot keeps its sideways power across the line to the hoop.
+		W = new World();
+		W.StartMatch();
+		W.Camera.BallOpp.transform.position = new Vector3(-8, 2.6f, 10);
+		W.Camera.ReceiveKickOpp("2");
+		Vector3 Velocity = W.Camera.BallOpp.rigidbody.velocity;
+		Vector2 ToHoop = new Vector2(8, 15.613f).normalized;
+		Assert.Equal(2, Velocity.x * ToHoop.y - Velocity.z * ToHoop.x, 2);
+		
 		// A device that writes decimals with a comma plays and uploads recordings in the same form.
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		W = new World();
