@@ -1533,7 +1533,7 @@ public class Game : MonoBehaviour
 		
 		// Snap to starting percentage.
 		Rect FillInset = GameOverFill.pixelInset;
-		FillInset.width = Menu.Progress() * 89.5f * Settings.Scale;
+		FillInset.width = 0;
 		GameOverFill.pixelInset = FillInset;
 		
 		while(GameOverFill.pixelInset.width < Menu.Progress() * 89.5f * Settings.Scale)

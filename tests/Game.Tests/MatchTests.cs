@@ -90,8 +90,10 @@ public class MatchTests
 		Assert.Equal("5\n2\n0\n", W.Text("GameOverCoinValues"));
 		Assert.Equal(50 + 10 + 5 + 2, W.Coins);
 		Assert.Equal(200, Saver.GetInt("Experience"));
+		Assert.True(Game.Menu.Get("GameOverLevelFill").guiTexture.pixelInset.width < 0.5f * 89.5f * Settings.Scale);
 		W.Wait(2);
 		Assert.Equal("67", W.Text("GameOverCoinFinal"));
+		Assert.Equal(0.5f * 89.5f * Settings.Scale, Game.Menu.Get("GameOverLevelFill").guiTexture.pixelInset.width);
 	}
 	
 	[Fact]
