@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System;
 using UnityEngine;
 
@@ -27,7 +28,7 @@ public static class Program
 	public static void Command(string Line)
 	{
 		string[] Words = Line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		if(Words.Length == 2 && Words[0] == "tap")
+		if(Words.Length == 2 && Words[0] == "tap" && Host.Objects.Any(Object => Object.name == Words[1] && Object.guiTexture != null))
 		{
 			Rect Inset = Game.Menu.Get(Words[1]).guiTexture.pixelInset;
 			Vector2 Spot = new Vector2(Inset.x + Inset.width / 2, Inset.y + Inset.height / 2);

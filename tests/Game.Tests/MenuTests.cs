@@ -16,6 +16,11 @@ public class MenuTests
 		Assert.Equal("0%", W.Text("TickerPopularity"));
 		Assert.Equal("Welcome!", W.Text("PopupTitle"));
 		Assert.True(W.Shown("Popup"));
+		
+		// The example answers a tap on no button with its usage.
+		W.Tap("Nowhere");
+		W.Tap("PopupTitle");
+		Assert.EndsWith("tap NAME, swipe DX DY or wait SECONDS\n", W.Output.ToString());
 	}
 	
 	[Fact]
